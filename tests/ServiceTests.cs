@@ -1,13 +1,62 @@
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Brilerel.SocektServer.Services;
 using Brilerel.SpectralAnalyser.Models;
 using Brilerel.SpectralAnalyser.Services;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Brilerel.Tests
 {
     public class ServiceTests
     {
+        [Fact]
+        public void CreateTCPPort_StoresTwoFreePorts_SkippingHeldOnes()
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Atheros\Brilerel"))
+            {
+                key.DeleteValue("SpectralPort", false);
+                key.DeleteValue("HotSpotPort", false);
+            }
+            Assert.Equal(8001, SpectralPortHelper.ManagementPort);
+            Assert.Equal(8002, WNMPortHelper.ManagementPort);
+
+            TCPPortProxy.CreateTCPPort();
+            int first = SpectralPortHelper.ManagementPort;
+            TcpListener held = new TcpListener(IPAddress.Loopback, first);
+            held.Start();
+            try
+            {
+                TCPPortProxy.CreateTCPPort();
+            }
+            finally
+            {
+                held.Stop();
+            }
+            int spectral = SpectralPortHelper.ManagementPort, hotSpot = WNMPortHelper.ManagementPort;
+            Assert.InRange(spectral, 8001, 8998);
+            Assert.InRange(hotSpot, spectral + 1, 8998);
+            Assert.NotEqual(first, spectral);
+            Assert.NotEqual(first, hotSpot);
+        }
+
+        [Fact]
+        public void CreateTCPPort_WritesNothing_WhileHelperMutexExists()
+        {
+            Registry.SetValue(HelperPeer.Key, "SpectralPort", 1);
+            Registry.SetValue(HelperPeer.Key, "HotSpotPort", 2);
+            using (Mutex mutex = new Mutex(true, "{EB028547-0B5C-4BFF-A23E-78656D726C04}"))
+            {
+                TCPPortProxy.CreateTCPPort();
+                mutex.ReleaseMutex();
+            }
+            Assert.Equal(1, SpectralPortHelper.ManagementPort);
+            Assert.Equal(2, WNMPortHelper.ManagementPort);
+        }
+
         private static ObservableCollection<Analyser> WithHistory(params int[][] histories)
         {
             var list = new ObservableCollection<Analyser>();

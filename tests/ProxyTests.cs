@@ -37,6 +37,11 @@ namespace Brilerel.Tests
                 peer.Sync();
                 Assert.Equal(new[] { 1, 6, 11 }, peer.Proxy.AllAnalyserList.Select(a => a.Channel));
                 Assert.True(peer.Proxy.HasGetChannelCount);
+
+                // The analysers stand in order, whatever order the helper lists the channels in.
+                peer.Send("SPECTRAL_ANALYSER_CHANNEL_LIST_DATA_2G5G", new[] { new { Channel = 11, Order = 3 }, new { Channel = 1, Order = 1 }, new { Channel = 6, Order = 2 } });
+                peer.Sync();
+                Assert.Equal(new[] { 1, 6, 11 }, peer.Proxy.AllAnalyserList.Select(a => a.Channel));
             }
         }
 

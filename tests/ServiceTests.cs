@@ -72,7 +72,9 @@ namespace Brilerel.Tests
         {
             Assert.Equal(2, AnalyserTool.FindRecommendCH(WithHistory(new[] { 50, 10 }, new[] { 20, 20 }, new[] { 40 })));
             Assert.Equal(1, AnalyserTool.FindRecommendCH(WithHistory(new[] { 20 }, new[] { 10, 30 })));
-            Assert.Equal(3, AnalyserTool.FindRecommendCH(WithHistory(new[] { 5 }, new[] { 1 }, new int[0])));
+            // A channel with no readings yet is never recommended.
+            Assert.Equal(2, AnalyserTool.FindRecommendCH(WithHistory(new[] { 5 }, new[] { 1 }, new int[0])));
+            Assert.Equal(3, AnalyserTool.FindRecommendCH(WithHistory(new int[0], new[] { 5 }, new[] { 1 })));
         }
 
         [Fact]

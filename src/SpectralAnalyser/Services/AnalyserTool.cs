@@ -27,21 +27,19 @@ namespace Brilerel.SpectralAnalyser.Services
                 }
                 if (AllAnalyserList[i].HistoryCongestionData.Count > 0)
                 {
-                    // Integer division truncates the mean before it is stored, so history 3, 4, 4
-                    // averages to 3, not 3.67.
-                    CongestionValue = Total / AllAnalyserList[i].HistoryCongestionData.Count;
+                    // The mean keeps its fraction, so history 3, 4, 4 averages to 3.67.
+                    CongestionValue = (double)Total / AllAnalyserList[i].HistoryCongestionData.Count;
                 }
                 else
                 {
-                    // A channel with no history counts as zero congestion, so it wins over any
-                    // channel that has readings.
-                    CongestionValue = 0;
+                    // A channel with no history is marked -1 and is never recommended.
+                    CongestionValue = -1;
                 }
                 ListForCongestionValueAver.Add(CongestionValue);
             }
 
-            // Throws when the list is empty, since element 0 is read without a count check.
-            double minvalue = ListForCongestionValueAver[0];
+            // Stays 1 when the list is empty or no channel has history.
+            double minvalue = double.MaxValue;
             for (int k = 0; k < totalcount; k++)
             {
                 // Strict less-than keeps the earliest channel on a tie.

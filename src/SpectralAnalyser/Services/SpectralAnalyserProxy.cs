@@ -577,15 +577,15 @@ namespace Brilerel.SpectralAnalyser.Services
 
 
         /// <summary>
-        /// Builds one analyser per map entry, in the dictionary's enumeration order, and sets only
-        /// the channel on each.
+        /// Builds one analyser per map entry, in order of the entries' order values, so that the
+        /// analyser at index order - 1 is that channel's; sets only the channel on each.
         /// </summary>
         public void InitializeData()
         {
             AllAnalyserList.Clear();
             if (AllChannelOrderMap != null)
             {
-                foreach (KeyValuePair<int, int> pair in AllChannelOrderMap)
+                foreach (KeyValuePair<int, int> pair in AllChannelOrderMap.OrderBy(entry => entry.Value))
                 {
                     Analyser analyser = new Analyser();
                     analyser.Channel = pair.Key;

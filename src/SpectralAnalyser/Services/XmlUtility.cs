@@ -20,12 +20,11 @@ namespace Brilerel.SpectralAnalyser.Services
             T obj = null;
             try
             {
-                StreamReader reader = new StreamReader(fileName, Encoding.UTF8);
-                var deserializer = new XmlSerializer(typeof(T));
-                obj = (T)deserializer.Deserialize(reader);
-                reader.Close();
-                reader.Dispose();
-                reader = null;
+                using (StreamReader reader = new StreamReader(fileName, Encoding.UTF8))
+                {
+                    var deserializer = new XmlSerializer(typeof(T));
+                    obj = (T)deserializer.Deserialize(reader);
+                }
             }
             catch (FileNotFoundException filenotfound)
             {
@@ -39,12 +38,11 @@ namespace Brilerel.SpectralAnalyser.Services
         /// </summary>
         public static void ObjectToXml<T>(string fileName, T obj) where T : class
         {
-            StreamWriter sw = new StreamWriter(fileName, false, Encoding.UTF8);
-            var serializer = new XmlSerializer(typeof(T));
-            serializer.Serialize(sw, obj);
-            sw.Dispose();
-            sw = null;
-            serializer = null;
+            using (StreamWriter sw = new StreamWriter(fileName, false, Encoding.UTF8))
+            {
+                var serializer = new XmlSerializer(typeof(T));
+                serializer.Serialize(sw, obj);
+            }
         }
     }
 }

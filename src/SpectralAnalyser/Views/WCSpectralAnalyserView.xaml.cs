@@ -22,6 +22,9 @@ namespace Brilerel.SpectralAnalyser.Views
             GridforuiRssi.DataContextChanged += new DependencyPropertyChangedEventHandler(GridforuiRssi_DataContextChanged);
             GridforuiCongestion.DataContextChanged += new DependencyPropertyChangedEventHandler(GridforuiCongestion_DataContextChanged);
             GridforuiInterference.DataContextChanged += new DependencyPropertyChangedEventHandler(GridforuiInterference_DataContextChanged);
+            // The handlers run before layout and before the widths below are read, so the width
+            // is computed again once layout has given the list its size.
+            spectralRssiListBox.SizeChanged += delegate { GridforuiRssi_DataContextChanged(spectralRssiListBox, new DependencyPropertyChangedEventArgs()); };
             model = new WCSpectralAnalyserViewModel();
             this.DataContext = model;
 
@@ -38,7 +41,7 @@ namespace Brilerel.SpectralAnalyser.Views
         /// <summary>
         /// All three handlers set the same width: the list width minus the channel column and the
         /// margin. For example, 500 - 40 - 20 = 440. ActualWidth is 0 before layout, which gives
-        /// -60.
+        /// -60 until the list's SizeChanged computes it again.
         /// </summary>
         void GridforuiRssi_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {

@@ -35,16 +35,16 @@ namespace Brilerel.SocektServer.Services
            {
                // A port counts as free only when it is absent from the TCP table and also passes
                // the availability check.
-               bool isuse = true;
+               bool notInTable = true;
                foreach (TCPMibTCPRow port in list.Table)
                {
                    if (p == port.Port)
                    {
-                       isuse = false;
+                       notInTable = false;
                        break;
                    }
                }
-               if (isuse)
+               if (notInTable)
                {
                    if (NetHelper.GetIsTcpPortAvailable(p))
                    {

@@ -122,7 +122,7 @@ namespace Brilerel.SpectralAnalyser.Models
             }
         }
         /// <summary>
-        /// Rasies the changed.
+        /// Raises the changed.
         /// </summary>
         /// <param name="prop">The prop.</param>
         private void RaiseChanged(string prop)

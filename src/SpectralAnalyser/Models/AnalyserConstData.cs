@@ -5,6 +5,6 @@ namespace Brilerel.SpectralAnalyser.Models
         /// <summary>
         /// Not initialised here, so it stays 0 until it is assigned.
         /// </summary>
-        public static int ChanneCountlMax;    //Spectral分析仪一次最大通道数
+        public static int ChannelCountMax;    //Spectral分析仪一次最大通道数
     }
 }

@@ -15,7 +15,7 @@ namespace Brilerel.SpectralAnalyser.Models
         public void ZeroSelf()
         {
             Channel = 0;
-            InNetworknCountValue = 0;
+            InNetworkCountValue = 0;
             OutNetworkCountValue = 0;
         }
 
@@ -32,28 +32,28 @@ namespace Brilerel.SpectralAnalyser.Models
                 }
             }
         }
-        private int _inNetworknCountValue;
+        private int _inNetworkCountValue;
         private int _outNetworkCountValue;
         /// <summary>
         /// Occurs when a property value changes.
         /// </summary>
         public event PropertyChangedEventHandler PropertyChanged;
         /// <summary>
-        /// InNetworknCountValue
+        /// InNetworkCountValue
         /// </summary>
-        /// <value>The InNetworknCountValue.</value>
-        public int InNetworknCountValue
+        /// <value>The InNetworkCountValue.</value>
+        public int InNetworkCountValue
         {
             get
             {
-                return _inNetworknCountValue;
+                return _inNetworkCountValue;
             }
             set
             {
-                if (_inNetworknCountValue != value)
+                if (_inNetworkCountValue != value)
                 {
-                    _inNetworknCountValue = value;
-                    RaiseChanged("InNetworknCountValue");
+                    _inNetworkCountValue = value;
+                    RaiseChanged("InNetworkCountValue");
                 }
             }
         }
@@ -75,7 +75,7 @@ namespace Brilerel.SpectralAnalyser.Models
             }
         }
         /// <summary>
-        /// Rasies the changed.
+        /// Raises the changed.
         /// </summary>
         /// <param name="prop">The prop.</param>
         private void RaiseChanged(string prop)

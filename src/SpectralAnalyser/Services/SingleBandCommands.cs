@@ -154,11 +154,10 @@ namespace Brilerel.SpectralAnalyser.Services
     }
 
     /// <summary>
-    /// Radio state notification; the class name is spelled as it stands and is referenced by that
-    /// spelling elsewhere.
+    /// Radio state notification, raised when the adapter's radio is switched on.
     /// </summary>
     [MarkupEvent("RADIO_ON")]
-    public class SpectralAnalyserRaidoOn : MarkupEventBase<string>
+    public class SpectralAnalyserRadioOn : MarkupEventBase<string>
     {
     }
 
@@ -166,7 +165,7 @@ namespace Brilerel.SpectralAnalyser.Services
     /// Counterpart of the radio-on event, also with a string payload.
     /// </summary>
     [MarkupEvent("RADIO_OFF")]
-    public class SpectralAnalyserRaidoOff : MarkupEventBase<string>
+    public class SpectralAnalyserRadioOff : MarkupEventBase<string>
     {
     }
 

@@ -74,7 +74,7 @@ namespace Brilerel.SpectralAnalyser.Services
         /// true, so no command is dropped.
         /// </summary>
         private static bool ConfigureMarkupCommand(Atheros.Remoting.IMarkupCommand markupCommand,
-            ISpectralAnalyserProxy edvacProxy)
+            ISpectralAnalyserProxy context)
         {
             markupCommand.Source = SPECTRAL_ANALYSER_SOURCE;
 
@@ -394,7 +394,7 @@ namespace Brilerel.SpectralAnalyser.Services
             // be set to zero here.
             if (metaData.Count > 0)
             {
-                AnalyserConstData.ChanneCountlMax = metaData.Count;
+                AnalyserConstData.ChannelCountMax = metaData.Count;
                 channelmax = metaData.Count;
                 HasGetChannelCount = true;
                 // The map is refilled and the analysers rebuilt in map order. A repeated channel
@@ -450,7 +450,7 @@ namespace Brilerel.SpectralAnalyser.Services
             }
         }
 
-        [MarkupEventHandler(typeof(SpectralAnalyserRaidoOn))]
+        [MarkupEventHandler(typeof(SpectralAnalyserRadioOn))]
         private void onCardRadioOn(IMarkupEvent markupEvent, ISpectralAnalyserProxy context)
         {
             Logging.Info("spectral onCardRadioOn");
@@ -458,7 +458,7 @@ namespace Brilerel.SpectralAnalyser.Services
             
 
         }
-        [MarkupEventHandler(typeof(SpectralAnalyserRaidoOff))]
+        [MarkupEventHandler(typeof(SpectralAnalyserRadioOff))]
         private void onCardRadioOff(IMarkupEvent markupEvent, ISpectralAnalyserProxy context)
         {
             Logging.Info("spectral onCardRadioOff");

@@ -9,7 +9,7 @@ namespace Brilerel.SpectralAnalyser.Services
         /// The timer is returned without being disposed. Elapsed fires on a pool thread, and the
         /// callback is posted to the given context, normally the UI thread, with a null state.
         /// </summary>
-        public static System.Timers.Timer CreateTimter(SynchronizationContext SynchronizationContext, int timespan, SendOrPostCallback callbackfunc, bool IsEnabled)
+        public static System.Timers.Timer CreateTimer(SynchronizationContext SynchronizationContext, int timespan, SendOrPostCallback callbackfunc, bool IsEnabled)
         {
             //创建timer
             System.Timers.Timer AnalyserTimer = new System.Timers.Timer(timespan);

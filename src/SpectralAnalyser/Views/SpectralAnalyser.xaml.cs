@@ -158,7 +158,7 @@ namespace Brilerel.SpectralAnalyser.Views
         {
             // Ten-second interval; the expanded flag is passed in as it is when the timer is
             // created, so later changes must set Enabled directly.
-            timerCalcSpectralChannel = TimerTool.CreateTimter(SynchronizationContext, 10000, OnTimerCalcSpectralChannelPostFunc, _isExpandedSpectral);
+            timerCalcSpectralChannel = TimerTool.CreateTimer(SynchronizationContext, 10000, OnTimerCalcSpectralChannelPostFunc, _isExpandedSpectral);
         }
 
         private void OnTimerCalcSpectralChannelPostFunc(object obj)

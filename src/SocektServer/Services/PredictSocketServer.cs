@@ -14,10 +14,9 @@ namespace Brilerel.SocektServer.Services
       {
           string mutexName = @"{EB028547-0B5C-4BFF-A23E-78656D726C04}";
           bool notExisted = true;
-          Mutex m=null;
           try
           {
-              using (m = Mutex.OpenExisting(mutexName))
+              using (Mutex.OpenExisting(mutexName))
               {
                  
                   notExisted = false;

@@ -12,10 +12,10 @@ namespace Brilerel.SocektServer.Services
            if (PredictSocketServer.IsSocektServerNotExist())
            {
 
-               object spectralPort = RegGetSetHelper.GetValue(@"HKEY_CURRENT_USER\Software\Atheros\Brilerel", "SpectralPort", "8001");
+               object spectralPort = RegGetSetHelper.GetValue(@"HKEY_CURRENT_USER\Software\Atheros\Brilerel", "SpectralPort", SpectralPortHelper.DEFAULT_MANAGEMENT_PORT);
                string spectralPortStr = null;
 
-               object hotSpotPort = RegGetSetHelper.GetValue(@"HKEY_CURRENT_USER\Software\Atheros\Brilerel", "HotSpotPort", "8002");
+               object hotSpotPort = RegGetSetHelper.GetValue(@"HKEY_CURRENT_USER\Software\Atheros\Brilerel", "HotSpotPort", WNMPortHelper.DEFAULT_MANAGEMENT_PORT);
                string hotspotPortStr = null;
 
                int spectralPortNumber;
@@ -23,7 +23,7 @@ namespace Brilerel.SocektServer.Services
                // and 8002 for the hotspot port, the same defaults the port helpers use.
                if (spectralPort == null || !int.TryParse(spectralPort.ToString(), out spectralPortNumber))
                {
-                   spectralPortStr = "8001";
+                   spectralPortStr = SpectralPortHelper.DEFAULT_MANAGEMENT_PORT.ToString();
                }
                else
                {
@@ -33,7 +33,7 @@ namespace Brilerel.SocektServer.Services
                int hotSpotPortNumber;
                if (hotSpotPort == null || !int.TryParse(hotSpotPort.ToString(), out hotSpotPortNumber))
                {
-                   hotspotPortStr = "8002";
+                   hotspotPortStr = WNMPortHelper.DEFAULT_MANAGEMENT_PORT.ToString();
                }
                else
                {

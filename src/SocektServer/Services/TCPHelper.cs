@@ -8,8 +8,6 @@ namespace Brilerel.SocektServer.Services
 {
    public static class TCPHelper
     {
-       #region impl 2
-
        /// <summary>
        /// Returns up to portCount ports from the range, with endPort excluded. Unused slots stay 0
        /// when too few ports are free, and null is returned when the TCP table is empty.
@@ -104,6 +102,5 @@ namespace Brilerel.SocektServer.Services
            }
            return mibTable;
        }
-       #endregion
     }
 }

@@ -16,7 +16,7 @@ namespace Brilerel.SocektServer.Services
                     Logging.Info("TCPPortProxy portList==null");
                     // If the TCP table can't be read, the fixed defaults are used without checking
                     // that they are free.
-                    portList = new int[] { 8001, 8002 };
+                    portList = new int[] { SpectralPortHelper.DEFAULT_MANAGEMENT_PORT, WNMPortHelper.DEFAULT_MANAGEMENT_PORT };
                 
                 }
 

@@ -316,7 +316,7 @@ namespace Brilerel.SpectralAnalyser.Services
             if (AllChannelOrderMap != null && AllChannelOrderMap.TryGetValue(channel, out order))
             {
 
-                if (order == (int)info.order )
+                if (order == info.order )
                 {
                     if (order >= 1 && order <= channelmax)
                     {
@@ -324,7 +324,7 @@ namespace Brilerel.SpectralAnalyser.Services
 
                         analyser = AllAnalyserList[order - 1];
             
-                        analyser.HistoryCongestionData.Add((int)info.freq_loading);
+                        analyser.HistoryCongestionData.Add(info.freq_loading);
 
                         analyser.CongestionCountValue = info.freq_loading;
                         // spectral rssi

@@ -47,11 +47,11 @@ namespace Brilerel.SpectralAnalyser.Views
         {
 
             
-            double actualWidth = (double)this.spectralRssiListBox.ActualWidth;
+            double actualWidth = this.spectralRssiListBox.ActualWidth;
             WCSpectralAnalyserViewModel model = this.DataContext as WCSpectralAnalyserViewModel;
             if (model != null)
             {
-                model.ParaSpectralWidth = actualWidth * 1 - channelWidth - maginWidth;
+                model.ParaSpectralWidth = actualWidth - channelWidth - maginWidth;
             }
         }
 
@@ -59,11 +59,11 @@ namespace Brilerel.SpectralAnalyser.Views
         {
 
             
-            double actualWidth = (double)this.spectralCongestionListBox.ActualWidth;
+            double actualWidth = this.spectralCongestionListBox.ActualWidth;
             WCSpectralAnalyserViewModel model = this.DataContext as WCSpectralAnalyserViewModel;
             if (model != null)
             {
-                model.ParaSpectralWidth = actualWidth * 1 - channelWidth - maginWidth;
+                model.ParaSpectralWidth = actualWidth - channelWidth - maginWidth;
             }
         }
 
@@ -71,11 +71,11 @@ namespace Brilerel.SpectralAnalyser.Views
         {
 
             
-            double actualWidth = (double)this.spectralInterferenceListBox.ActualWidth;
+            double actualWidth = this.spectralInterferenceListBox.ActualWidth;
             WCSpectralAnalyserViewModel model = this.DataContext as WCSpectralAnalyserViewModel;
             if (model != null)
             {
-                model.ParaSpectralWidth = actualWidth * 1 - channelWidth - maginWidth;
+                model.ParaSpectralWidth = actualWidth - channelWidth - maginWidth;
             }
         }
     }
